@@ -57,14 +57,11 @@ namespace fenterel
 
         public void jslog(string msg = "")
         {
-
-
-
+            Console.WriteLine(msg);
         }
         public void vuelog(string msg = "")
         {
-
-
+            Console.WriteLine(msg);
         }
 
         public string getVer()
@@ -82,7 +79,7 @@ namespace fenterel
         {
             frm_Main.webView.BeginInvoke(new Action(() =>
             {
-                string http = "http://syd.com";
+                string http = "http://" + CefSharpSchemeHandlerFactory.DomainName;
 
 
                 if (!File.Exists(AppDomain.CurrentDomain.BaseDirectory + @"数据库/base.db3") && File.Exists(AppDomain.CurrentDomain.BaseDirectory + @"数据库/从机.db"))
@@ -110,7 +107,7 @@ namespace fenterel
                 udpc.Client.ReceiveTimeout = 100; //设置接受超时  
                 System.Text.ASCIIEncoding ByteConvert = new System.Text.ASCIIEncoding();
                 Byte[] sendBytes = ByteConvert.GetBytes("abcd");
-                udpc.Send(sendBytes, sendBytes.Length, "255.255.255.255", 4705);
+                udpc.Send(sendBytes, sendBytes.Length, Environment.GetEnvironmentVariable("FENTEREL_SERVER_ADDRESS") ?? "255.255.255.255", 4705);
 
                 Byte[] comeBytes = udpc.Receive(ref RemoteIpEndPoint);
 
