@@ -20,15 +20,19 @@ namespace fenterel.Tests
         }
 
         [Fact]
-        public void 资源处理_未嵌入的文件为404_Range从第N字节起()
+        public void 资源处理_未嵌入的文件为404_Range从第N字节起为206()
         {
             主窗口.WaitFor(() => frm_Main.webView != null);
             Assert.Equal(404, 主窗口.Ui(() => frm_Main.webView.Fetch("http://galdevel.com/none.js")).StatusCode);
 
             byte[] whole = 主窗口.Ui(() => frm_Main.webView.Fetch("http://galdevel.com/index.html")).Data;
-            Response part = 主窗口.Ui(() => frm_Main.webView.Fetch("http://galdevel.com/index.html", new NameValueCollection { { "Range", "bytes=10-" } }));
-            Assert.Equal(200, part.StatusCode);
-            Assert.Equal(whole.Skip(10), part.Data);
+            foreach (string range in new[] { "bytes=10-", "bytes=10-19" })
+            {
+                Response part = 主窗口.Ui(() => frm_Main.webView.Fetch("http://galdevel.com/index.html", new NameValueCollection { { "Range", range } }));
+                Assert.Equal(206, part.StatusCode);
+                Assert.Equal("bytes 10-" + (whole.Length - 1) + "/" + whole.Length, part.Headers["Content-Range"]);
+                Assert.Equal(whole.Skip(10), part.Data);
+            }
         }
 
         [Fact]

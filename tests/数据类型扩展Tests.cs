@@ -34,12 +34,21 @@ namespace fenterel.Tests
 
             Assert.Equal("id,name\r\n3,鱼\r\n", order.toCSV());
             Assert.Equal("id,name\r\n3,鱼\r\n4,虾\r\n", JArray.Parse("[{\"I_id\":3,\"C_name\":\"鱼\"},{\"I_id\":4,\"C_name\":\"虾\"}]").toCSV());
+            Assert.Equal("id,name\r\n3,\"鱼,\"\"虾\"\"\"\r\n", JObject.Parse("{\"I_id\":3,\"C_name\":\"鱼,\\\"虾\\\"\"}").toCSV());
+            Assert.Equal("id,name\r\n3,\"鱼\r\n虾\"\r\n", JArray.Parse("[{\"I_id\":3,\"C_name\":\"鱼\\r\\n虾\"}]").toCSV());
 
             Assert.Equal("你好", "C4 E3,BA C3".HexToStr());
             Assert.Throws<ArgumentException>(() => "ZZ".HexToStr());
 
             Assert.Equal("10", 62L.To62());
             Assert.Equal("21", 125L.To62());
+        }
+
+        [Fact]
+        public void copyfrom跳过只读属性()
+        {
+            var uri = (UriBuilder)new UriBuilder().copyfrom(new UriBuilder("http://galdevel.com/index.html"));
+            Assert.Equal("http://galdevel.com/index.html", uri.Uri.ToString());
         }
     }
 }

@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace fenterel.Tests
@@ -48,6 +49,18 @@ namespace fenterel.Tests
             Assert.Equal(25, (int)wired["IPConnectionMetric"]);
             Assert.Equal("未连接wifi", (string)list[1]["EnableDHCP"]);
             Assert.Equal(7, (int)list[1]["NetConnectionStatus"]);
+        }
+
+        [Fact]
+        public void 网卡变化检查中获取网卡仍列出全部()
+        {
+            Cls_网络检测.检查网卡();
+            Task checks = Task.Run(() => { for (int i = 0; i < 50; i++) Cls_网络检测.检查网卡(); });
+            while (!checks.IsCompleted)
+            {
+                Assert.Equal(2, JArray.Parse(js.获取网卡()).Count);
+            }
+            checks.Wait();
         }
 
         [Fact]

@@ -627,7 +627,7 @@ namespace fenterel
             System.Reflection.PropertyInfo[] ll = t.GetType().GetProperties();
             foreach (System.Reflection.PropertyInfo item in ll)
             {
-                if (!passitem.Contains(item.Name)) //如果是要忽略的字段就不复制
+                if (!passitem.Contains(item.Name) && item.CanWrite) //如果是要忽略的字段或只读属性就不复制
                 {
                     if (s.GetType().GetProperty(item.Name) != null)
                     {
@@ -650,7 +650,7 @@ namespace fenterel
 
             var firstlist = t.Properties().Where(a => a.Value.GetType() == typeof(JValue));
             returnStr += string.Join(",", firstlist.Select(a => a.Name).ToArray()).Replace("I_", "").Replace("F_", "").Replace("C_", "").Replace("B_", "") + "\r\n";
-            returnStr += string.Join(",", firstlist.Select(a => a.Value.ToString()).ToArray()) + "\r\n";
+            returnStr += string.Join(",", firstlist.Select(a => CSV转义(a.Value.ToString())).ToArray()) + "\r\n";
             return returnStr;
         }
         public static string toCSV(this JArray t)
@@ -664,10 +664,17 @@ namespace fenterel
                 {
                     returnStr += string.Join(",", list.Select(a => a.Name).ToArray()).Replace("I_", "").Replace("F_", "").Replace("C_", "").Replace("B_", "") + "\r\n";
                 }
-                returnStr += string.Join(",", list.Select(a => a.Value.ToString()).ToArray()) + "\r\n";
+                returnStr += string.Join(",", list.Select(a => CSV转义(a.Value.ToString())).ToArray()) + "\r\n";
             }
 
             return returnStr;
+        }
+        /// <summary>
+        /// 含逗号、引号或换行的CSV值加引号，内部引号加倍
+        /// </summary>
+        private static string CSV转义(string v)
+        {
+            return v.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? v : "\"" + v.Replace("\"", "\"\"") + "\"";
         }
         public static string[] push(this string[] t, String[] push)
         {

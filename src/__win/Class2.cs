@@ -4,6 +4,7 @@ using System.Linq;
 using System.Management;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Threading;
 
 namespace fenterel
 {
@@ -21,7 +22,7 @@ namespace fenterel
             {
                 lock (obj网卡list)
                 {
-                    return 网卡list;
+                    return 网卡list.ToList();
                 }
             }
         }
@@ -58,7 +59,7 @@ namespace fenterel
 
         public static void 检查网卡()
         {
-            if (检查网卡工作中) return;
+            if (检查网卡工作中 || !Monitor.TryEnter(obj网卡list)) return;
             检查网卡工作中 = true;
             try
             {
@@ -200,6 +201,7 @@ namespace fenterel
             finally
             {
                 检查网卡工作中 = false;
+                Monitor.Exit(obj网卡list);
             }
         }
 

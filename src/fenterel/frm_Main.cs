@@ -38,8 +38,6 @@ namespace fenterel
                 settings.CefCommandLineArgs.Add("no-proxy-serve", "1");
                 settings.CefCommandLineArgs.Add("autoplay-policy", "no-user-gesture-required");
                 settings.CefCommandLineArgs.Add("disable-pinch", "1");
-                settings.CefCommandLineArgs.Add("--ignore-urlfetcher-cert-requests", "1"); //忽略SSL证书访问
-                settings.CefCommandLineArgs.Add("--ignore-certificate-errors", "1"); //忽略SSL证书访问
                 string logdir = AppDomain.CurrentDomain.BaseDirectory + "日志/" + DateTime.Now.ToString("yyyyMMdd") + "/";
                 if (!System.IO.Directory.Exists(logdir))
                 {

@@ -53,6 +53,8 @@ namespace fenterel
                     response.StatusText = StatusText;
                     response.Headers.Set("Cache-Control", "private");
                     response.Headers.Set("Access-Control-Allow-Origin", "*");
+                    if (StatusCode == (int)HttpStatusCode.PartialContent)
+                        response.Headers.Set("Content-Range", "bytes " + 已下载 + "-" + (stream.Length - 1) + "/" + stream.Length);
                 }
                 else
                 {
@@ -117,8 +119,10 @@ namespace fenterel
                     if (!string.IsNullOrEmpty(Strbzdx))
                     {
                         Strbzdx = Strbzdx.Replace("bytes=", "");
-                        Strbzdx = Strbzdx.Replace("-", "");
+                        Strbzdx = Strbzdx.Split('-')[0];
                         已下载 = long.Parse(Strbzdx);
+                        StatusCode = (int)HttpStatusCode.PartialContent;
+                        StatusText = HttpStatusCode.PartialContent.ToString();
                     }
                 }
                 catch (Exception e)
