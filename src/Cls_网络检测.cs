@@ -71,8 +71,7 @@ namespace fenterel
                     网卡list.Clear();
                     foreach (ManagementObject managementObject in managementObjectCollection)
                     {
-                        var bo = Convert.ToBoolean(managementObject["IPEnabled"]);
-                        if (bo && managementObject["Description"] != null)
+                        if (Convert.ToBoolean(managementObject["IPEnabled"]) && managementObject["Description"] != null)
                         {
                             网卡 wk = new 网卡();
                             wk.Description = managementObject["Description"].ToString(); //获取网络连接的描述信息

@@ -13,7 +13,7 @@ namespace fenterel
             f.TopMost = topmost;
             try
             {
-                f.Owner =(Form)Program.frmMain;
+                f.Owner = Program.frmMain;
             }
             catch (Exception)
             {
@@ -34,7 +34,7 @@ namespace fenterel
             f.TopMost = topmost;
             try
             {
-                f.Owner = (Form)Program.frmMain;
+                f.Owner = Program.frmMain;
             }
             catch (Exception)
             {

@@ -40,7 +40,6 @@ namespace fenterel
 
 
                 }
-                ;
             });
 
           
@@ -109,9 +108,7 @@ namespace fenterel
                 Byte[] sendBytes = ByteConvert.GetBytes("abcd");
                 udpc.Send(sendBytes, sendBytes.Length, Environment.GetEnvironmentVariable("FENTEREL_SERVER_ADDRESS") ?? "255.255.255.255", 4705);
 
-                Byte[] comeBytes = udpc.Receive(ref RemoteIpEndPoint);
-
-                string Datagram = ByteConvert.GetString(comeBytes);
+                udpc.Receive(ref RemoteIpEndPoint);
 
                 ip = RemoteIpEndPoint.Address.ToString();
             }
@@ -193,9 +190,7 @@ namespace fenterel
             Process pro = new Process();
             ProcessStartInfo info = new ProcessStartInfo();
             info.FileName = "cmd.exe";
-            string strInput;
-            strInput = "/K netsh int ip reset";
-            info.Arguments = strInput;
+            info.Arguments = "/K netsh int ip reset";
             info.Verb = "runas";
             pro.StartInfo = info;
          
@@ -424,7 +419,7 @@ namespace fenterel
                     inPar = mo.GetMethodParameters("EnableStatic");
                     inPar["IPAddress"] = ip;
                     inPar["SubnetMask"] = submask;
-                    string ret = mo.InvokeMethod("EnableStatic", inPar, null)["returnvalue"].ToString();
+                    mo.InvokeMethod("EnableStatic", inPar, null);
                 }
                 if (getway != null)
                 {
@@ -435,13 +430,13 @@ namespace fenterel
                     inPar = mo.GetMethodParameters("SetGateways");
                     inPar["DefaultIPGateway"] = getway;
                     inPar["GatewayCostMetric"] = metric;
-                    string ret = mo.InvokeMethod("SetGateways", inPar, null)["returnvalue"].ToString();
+                    mo.InvokeMethod("SetGateways", inPar, null);
                 }
                 if (dns != null)
                 {
                     inPar = mo.GetMethodParameters("SetDNSServerSearchOrder");
                     inPar["DNSServerSearchOrder"] = dns;
-                    string ret = mo.InvokeMethod("SetDNSServerSearchOrder", inPar, null)["returnvalue"].ToString();
+                    mo.InvokeMethod("SetDNSServerSearchOrder", inPar, null);
                 }
             }
         }

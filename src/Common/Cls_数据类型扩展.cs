@@ -14,13 +14,12 @@ namespace fenterel
             DateTime? d = null;
             if (t != null)
             {
-                double zz1;
-                bool yyy = Double.TryParse(t.ToString(), out zz1);
-                if (yyy)
+                double unix;
+                if (Double.TryParse(t.ToString(), out unix))
                 {
                     try
                     {
-                        d = ConvertIntDateTime(zz1);
+                        d = ConvertIntDateTime(unix);
                     }
                     catch (Exception tt)
                     {
@@ -214,7 +213,7 @@ namespace fenterel
             int byteLength = 0;
             foreach (var c in str)
             {
-                byteLength += c > (char)255 ? 2 : 1;
+                byteLength += c > 255 ? 2 : 1;
             }
 
             byte[] bytes = new byte[byteLength];
@@ -223,7 +222,7 @@ namespace fenterel
             {
                 try
                 {
-                    if (c > (char)255)
+                    if (c > 255)
                     {
                         byte[] charBytes = System.Text.Encoding.GetEncoding("GB2312").GetBytes(c.ToString());
                         bytes[byteIndex++] = charBytes[0];
@@ -343,13 +342,11 @@ namespace fenterel
         /// <returns></returns>
         public static long getTime(DateTime? dateTime = null)
         {
-            var ts = (long)(dateTime ?? DateTime.Now).Subtract(new DateTime(1970, 1, 1).ToLocalTime()).TotalMilliseconds;
-            return (long)ts;
+            return (long)(dateTime ?? DateTime.Now).Subtract(new DateTime(1970, 1, 1).ToLocalTime()).TotalMilliseconds;
         }
         public static long getTime(this DateTime dateTime)
         {
-            var ts = (long)(dateTime).Subtract(new DateTime(1970, 1, 1).ToLocalTime()).TotalMilliseconds;
-            return (long)ts;
+            return (long)dateTime.Subtract(new DateTime(1970, 1, 1).ToLocalTime()).TotalMilliseconds;
         }
         /// <summary>
         /// 把数字yyyyMMdd转换为DateTime
@@ -478,7 +475,7 @@ namespace fenterel
                 {
                     if (((JValue)t).Value == null)
                     {
-                        return (DateTime?)null;
+                        return null;
                     }
                     else
                     {
@@ -726,7 +723,7 @@ namespace fenterel
             int byteLength = 0;
             foreach (var c in str)
             {
-                byteLength += c > (char)255 ? 2 : 1;
+                byteLength += c > 255 ? 2 : 1;
             }
 
             byte[] bytes = new byte[byteLength];
@@ -735,7 +732,7 @@ namespace fenterel
             {
                 try
                 {
-                    if (c > (char)255)
+                    if (c > 255)
                     {
                         byte[] charBytes = System.Text.Encoding.GetEncoding("gb2312").GetBytes(c.ToString());
                         bytes[byteIndex++] = charBytes[0];
