@@ -88,15 +88,15 @@ namespace fenterel
                                 wk.GatewayCostMetric = new List<ushort>();
                                 if (managementObject["DefaultIPGateway"] != null)
                                 {
-                                    var arr1 = managementObject["DefaultIPGateway"] as string[];
-                                    var arr2 = managementObject["GatewayCostMetric"] as ushort[];
-                                    for (int i = 0; i < arr1.Length; i++)
+                                    var gateways = managementObject["DefaultIPGateway"] as string[];
+                                    var metrics = managementObject["GatewayCostMetric"] as ushort[];
+                                    for (int i = 0; i < gateways.Length; i++)
                                     {
-                                        var ip = arr1[i];
+                                        var ip = gateways[i];
                                         if (ip.Contains(":")) continue;
                                         wk.DefaultIPGateway.Add(new IP地址 { IP = ip });
-                                        if (arr2 != null && arr2.Length > i)
-                                            wk.GatewayCostMetric.Add(arr2[i]);
+                                        if (metrics != null && metrics.Length > i)
+                                            wk.GatewayCostMetric.Add(metrics[i]);
                                     }
                                 }
                                 wk.Dns = managementObject["DNSServerSearchOrder"] == null ? new List<IP地址>() : (managementObject["DNSServerSearchOrder"] as string[]).Select(a => new IP地址 { IP = a }).ToList(); //获取DNS服务器地址，没启用为null，启用了返回的DNS数组

@@ -146,16 +146,16 @@ namespace fenterel
 
         }
 
-        public void IP地址自动获取(string Description)
+        public void IP地址自动获取(string SettingID)
         {
-            Cls_IP地址.EnableDHCP(Description);
+            Cls_IP地址.EnableDHCP(SettingID);
 
         }
         public void 启用网卡(string Description)
         {
             Cls_IP地址.启用网卡(Description);
         }
-        public void ip地址设置(string ip, string submask, string getway,string Description)
+        public void ip地址设置(string ip, string submask, string getway,string SettingID)
         {
             List<string> ips = new List<string>() { ip };
             List<string> Masks = new List<string>() { submask};
@@ -165,13 +165,13 @@ namespace fenterel
                 Masks.Add("255.255.255.0");
             }
          
-            Cls_IP地址.SetIPAddress(Description,  ips.ToArray(), Masks.ToArray(), new string[] { getway}, new string[] { "223.5.5.5", "223.6.6.6" }, null);
+            Cls_IP地址.SetIPAddress(SettingID,  ips.ToArray(), Masks.ToArray(), new string[] { getway}, new string[] { "223.5.5.5", "223.6.6.6" }, null);
         }
-        public void dns设置(	 string Description)
+        public void dns设置(	 string SettingID)
         {
-            Cls_IP地址.SetDNS(Description, new string[] { "223.5.5.5", "223.6.6.6" });
+            Cls_IP地址.SetDNS(SettingID, new string[] { "223.5.5.5", "223.6.6.6" });
         }
-        public void 网关设置(string Description, string ip, string metric)
+        public void 网关设置(string SettingID, string ip, string metric)
         {
             ushort i = ushort.Parse(metric);
             if (i < 1)
@@ -182,7 +182,7 @@ namespace fenterel
             {
                 throw new Exception("优先级错误,不能大于999!");
             }
-            Cls_IP地址.SetGetWay(Description, ip,  i);
+            Cls_IP地址.SetGetWay(SettingID, ip,  i);
 
         }
         public void netreset()
@@ -458,13 +458,13 @@ namespace fenterel
                 mo.InvokeMethod("EnableDHCP", null);                 
             }
         }
-        public static void 启用网卡(string SettingID)
+        public static void 启用网卡(string Description)
         {
             ManagementObjectSearcher search = new ManagementObjectSearcher("Select * from Win32_NetworkAdapter where NetEnabled!=null ");
             foreach (ManagementObject mo in search.Get())
             {
-                string SettingId = mo["Description"].ToString();
-                if (string.IsNullOrEmpty(SettingID) || SettingId.ToLower() != SettingID.ToLower())
+                string description = mo["Description"].ToString();
+                if (string.IsNullOrEmpty(Description) || description.ToLower() != Description.ToLower())
                     continue;
                 mo.InvokeMethod("Enable", null);
             }
@@ -553,27 +553,27 @@ namespace fenterel
 
                 网卡类.MACAddress = mo["MACAddress"].ToString();
 
-                string[] mac_addr = (string[])mo["IPAddress"];
-                string[] mac_sub = (string[])mo["IPSubnet"];
-                string[] mac_getway = (string[])mo["DefaultIPGateway"];
+                string[] ip_addr = (string[])mo["IPAddress"];
+                string[] ip_sub = (string[])mo["IPSubnet"];
+                string[] ip_getway = (string[])mo["DefaultIPGateway"];
 
                 string[] DnsServers = (string[])mo["DNSServerSearchOrder"];
 
 
-                if (mac_addr!=null)
+                if (ip_addr!=null)
                 {
-                    网卡类.IPAddress = mac_addr;
+                    网卡类.IPAddress = ip_addr;
                    
                 }
-                if (mac_sub != null)
+                if (ip_sub != null)
                 {
-                    网卡类.IPSubnet = mac_sub;
+                    网卡类.IPSubnet = ip_sub;
 
                 }
-                if (mac_getway != null)
+                if (ip_getway != null)
                 {
 
-                    网卡类.DefaultIPGateway = mac_getway;
+                    网卡类.DefaultIPGateway = ip_getway;
                     
             
 

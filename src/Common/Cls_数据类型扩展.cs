@@ -479,11 +479,11 @@ namespace fenterel
                     }
                     else
                     {
-                        DateTime vvvv = (DateTime)((JValue)t).Value;
-                        d = vvvv;
+                        DateTime value = (DateTime)((JValue)t).Value;
+                        d = value;
                         if (source.Contains("Z"))
                         {
-                            d = vvvv.ToLocalTime();
+                            d = value.ToLocalTime();
                         }
 
                     }
@@ -505,17 +505,17 @@ namespace fenterel
             bool? d = null;
             if (t != null)
             {
-                string vvv = t.ToString();
-                if (vvv == "1")
+                string text = t.ToString();
+                if (text == "1")
                 {
-                    vvv = "true";
+                    text = "true";
                 }
-                if (vvv == "0")
+                if (text == "0")
                 {
-                    vvv = "false";
+                    text = "false";
                 }
                 bool r;
-                if (bool.TryParse(vvv, out r))
+                if (bool.TryParse(text, out r))
                 {
                     d = r;
                 }
@@ -621,8 +621,8 @@ namespace fenterel
         public static Object copyfrom(this Object t, Object s, string pass = "")
         {
             var passitem = pass.Split(',');
-            System.Reflection.PropertyInfo[] ll = t.GetType().GetProperties();
-            foreach (System.Reflection.PropertyInfo item in ll)
+            System.Reflection.PropertyInfo[] properties = t.GetType().GetProperties();
+            foreach (System.Reflection.PropertyInfo item in properties)
             {
                 if (!passitem.Contains(item.Name) && item.CanWrite) //如果是要忽略的字段或只读属性就不复制
                 {

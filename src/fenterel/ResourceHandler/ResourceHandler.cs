@@ -115,12 +115,12 @@ namespace fenterel
                 StatusText = HttpStatusCode.OK.ToString();
                 try
                 {
-                    string Strbzdx = request.Headers["Range"];
-                    if (!string.IsNullOrEmpty(Strbzdx))
+                    string range = request.Headers["Range"];
+                    if (!string.IsNullOrEmpty(range))
                     {
-                        Strbzdx = Strbzdx.Replace("bytes=", "");
-                        Strbzdx = Strbzdx.Split('-')[0];
-                        已下载 = long.Parse(Strbzdx);
+                        range = range.Replace("bytes=", "");
+                        range = range.Split('-')[0];
+                        已下载 = long.Parse(range);
                         StatusCode = (int)HttpStatusCode.PartialContent;
                         StatusText = HttpStatusCode.PartialContent.ToString();
                     }
