@@ -31,11 +31,11 @@ namespace fenterel
                 //远程调试端口 调试界面http://127.0.0.1:8088/
                 settings.RemoteDebuggingPort = 8088;
                 settings.CachePath = AppDomain.CurrentDomain.BaseDirectory+ "cache";
-                settings.CefCommandLineArgs.Add("–disable-web-security", "1");
+                settings.CefCommandLineArgs.Add("disable-web-security", "1");
                  
                 settings.CefCommandLineArgs.Add("disable-gpu", "1");
                 settings.CefCommandLineArgs.Add("proxy-auto-detect", "0");
-                settings.CefCommandLineArgs.Add("no-proxy-serve", "1");
+                settings.CefCommandLineArgs.Add("no-proxy-server", "1");
                 settings.CefCommandLineArgs.Add("autoplay-policy", "no-user-gesture-required");
                 settings.CefCommandLineArgs.Add("disable-pinch", "1");
                 string logdir = AppDomain.CurrentDomain.BaseDirectory + "日志/" + DateTime.Now.ToString("yyyyMMdd") + "/";
@@ -53,7 +53,7 @@ namespace fenterel
                     IsSecure = false,
                 });
                 Cef.Initialize(settings);
-                orgion = "http://galdevel.com"; //全局域名
+                orgion = "http://" + CefSharpSchemeHandlerFactory.DomainName; //全局域名
                 orgion = orgion + "/index.html";
                
                 webView = new ChromiumWebBrowser(orgion);
